@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker component only; it carries no data or behaviour.
+/// </summary>
+public class EvacuationZone : MonoBehaviour
+{
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Only keeps an inspector reference to the next button.
+/// </summary>
+public class HideNextButton : MonoBehaviour
+{
+    public Button nextButton;
+	
+	public HideNextButton() {
+	}
+
+    public void OnEnable()
+    {
+    }
+}
