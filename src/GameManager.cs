@@ -183,9 +183,9 @@ public class GameManager : MonoBehaviour
 
                 var emitters = car.view.GetComponentsInChildren<ParticleSystem>();
 
-                foreach (var emitter in emitters)
+                foreach (var carEmitter in emitters)
                 {
-                    emitter.gameObject.SetActive(false);
+                    carEmitter.gameObject.SetActive(false);
                 }
             }
 

@@ -60,8 +60,8 @@ public class MenuController : MonoBehaviour
     }
 
     /// <summary>
-    /// Story mode picks the car for the level and hides the garage controls. Career does nothing
-    /// here. Any other regime opens the garage with all controls shown.
+    /// Story mode picks the car for the level and hides the garage controls. Career opens the
+    /// garage with all controls shown. Any other regime does nothing here.
     /// </summary>
     public void OnLevelButtonClick()
     {
@@ -90,7 +90,7 @@ public class MenuController : MonoBehaviour
             }
             ForGarage();
         }
-        else if (gameRegime != GameRegime.Career)
+        else if (gameRegime == GameRegime.Career)
         {
             garage.SetActive(true);
             foreach (var item in garageUI)
