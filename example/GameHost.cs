@@ -187,10 +187,12 @@ public static class GameHost
         var text = new StringBuilder();
         foreach (var root in EngineLoop.Roots().ToArray())
         {
-            foreach (var component in root.GetComponentsInChildren<Behaviour>())
+            foreach (var component in root.GetComponentsInChildren<Component>())
             {
                 string path = PathOf(component.transform);
-                if (component is Text label && label.enabled)
+                if (component is TextMesh mesh)
+                    text.AppendLine(path + ": \"" + mesh.text + "\"");
+                else if (component is Text label && label.enabled)
                     text.AppendLine(path + ": \"" + label.text.Replace("\n", "\\n") + "\"");
                 else if (component is Button button && button.enabled)
                     text.AppendLine(path + ": [button" + (button.interactable ? "" : ", disabled") + "]");
@@ -208,14 +210,15 @@ public static class GameHost
         var text = new StringBuilder();
         text.AppendLine(go.name + " (active " + go.activeSelf + ", tag " + go.tag + ")");
         var t = go.transform;
-        text.AppendLine("  Transform: position=" + t.position + " eulerAngles=" + t.eulerAngles + " localScale=" + t.localScale);
+        text.AppendLine("  Transform: position=" + t.position + " eulerAngles=" + t.eulerAngles + " localScale=" + t.localScale
+            + (t is RectTransform rect ? " anchoredPosition=" + rect.anchoredPosition : ""));
         foreach (var component in go.GetComponents<Component>())
         {
             if (component is Transform)
                 continue;
             var type = component.GetType();
             text.Append("  " + type.Name + (component is Behaviour b && !b.enabled ? " (disabled)" : "") + ":");
-            for (var k = type; k != null && k.Assembly != typeof(Component).Assembly || k == type; k = k.BaseType)
+            for (var k = type; k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour); k = k.BaseType)
             {
                 foreach (var field in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {

@@ -308,6 +308,7 @@ public static class GameScene
         tow.carHand = Obj("Hand", truck);
         tow.carHand.AddComponent<PlayerAnimSounds>();
         tow.attachCar = attach;
+        attach.onClick.AddListener(tow.ClickedAttach);
         tow.towTipLeft = Obj("TipLeft", truck, new Vector3(-111, 0, -3)).AddComponent<Tow>();
         tow.towTipRight = Obj("TipRight", truck, new Vector3(-109, 0, -3)).AddComponent<Tow>();
         tow.towTipLeft.gameObject.AddComponent<SphereCollider>().isTrigger = true;
