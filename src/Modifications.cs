@@ -14,12 +14,12 @@ public abstract class Modifications : MonoBehaviour
         rcc = gameObject.GetComponent<RCCCarControllerV2>();
 
         // Each steering level adds 0.1 to steerHelper; for example, level 3 gives 0.3.
-        steerModification = PlayerData.instance.playerCars[PlayerData.currentCar].SteerUpgrade / 10f;
+        steerModification = PlayerData.instance.GetCurrentCar().SteerUpgrade / 10f;
          
         // Each engine or brake level adds 5% of the base value; for example, a base torque of 1000
         // at level 2 adds 100.
-        engineModification = rcc.engineTorque * PlayerData.instance.playerCars[PlayerData.currentCar].EngineUpgrade * 0.05f;
-        brakeModification = rcc.brake * PlayerData.instance.playerCars[PlayerData.currentCar].BrakeUpgrade * 0.05f;
+        engineModification = rcc.engineTorque * PlayerData.instance.GetCurrentCar().EngineUpgrade * 0.05f;
+        brakeModification = rcc.brake * PlayerData.instance.GetCurrentCar().BrakeUpgrade * 0.05f;
 
         DoModification();
     }
