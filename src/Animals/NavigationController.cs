@@ -55,7 +55,7 @@ namespace Animals
             foreach (var item in paths.paths)
             {
                 item.startKeyPoint.gameObject.SetActive(true);
-                item.finishKeyPoint.gameObject.SetActive(false);
+                item.finishKeyPoint.gameObject.SetActive(true);
                 foreach (var point in item.waypoints)
                 {
                     point.gameObject.SetActive(true);

@@ -44,15 +44,13 @@ namespace Animals
             float lenght = 0;
             if (waypoints.Count > 0)
             {
-                // With a single waypoint only the first branch runs, so the leg from that waypoint
-                // to finishKeyPoint is not added.
                 for (int i = 0; i < waypoints.Count; i++)
                 {
                     if (i == 0)
                     {
                         lenght += Vector3.Distance(startKeyPoint.transform.position, waypoints[0].transform.position);
                     }
-                    else if (i == waypoints.Count - 1)
+                    if (i == waypoints.Count - 1)
                     {
                         lenght += Vector3.Distance(waypoints[waypoints.Count - 1].transform.position,
                             finishKeyPoint.transform.position);
