@@ -71,7 +71,7 @@ public static class GameHost
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
                     break;
                 case "wait":
-                    for (float t = float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture); t > 0; t -= FrameTime)
+                    for (int frames = (int)Math.Round(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture) / FrameTime); frames > 0; frames--)
                         EngineLoop.Frame(FrameTime);
                     break;
                 case "show":

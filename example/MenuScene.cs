@@ -107,7 +107,7 @@ public static class MenuScene
         }
         steering.AddComponent<RenameChildes>().buttonText = "Steering";
 
-        // The upgrade screen, over the garage, and the shop.
+        // The upgrade screen and the shop, over the garage.
         var upgrades = Obj("Upgrades", canvas, false);
         var uc = upgrades.AddComponent<UpgradeController>();
         uc.menu = menuController;
@@ -142,7 +142,7 @@ public static class MenuScene
         shopController.breaksButton = Btn("Brakes", shop, shopController.UpgradeBreaks);
         shopController.towButton = Btn("Steering", shop, shopController.UpgradeSteering);
         Btn("Close", shop, () => shop.SetActive(false));
-        Btn("Shop", menu, () => shop.SetActive(true));
+        Btn("Shop", garage, () => shop.SetActive(true));
 
         menuController.lvl_buttons = buttons;
         menuController.levelsContainer = levels;
