@@ -111,13 +111,7 @@ public static class MenuScene
         var upgrades = Obj("Upgrades", canvas, false);
         var uc = upgrades.AddComponent<UpgradeController>();
         uc.menu = menuController;
-        uc.moneyText = Label("Money", upgrades);
-        uc.engineText = Label("EnginePrice", upgrades);
-        uc.breaksText = Label("BrakesPrice", upgrades);
-        uc.steerText = Label("SteerPrice", upgrades);
-        uc.engineLevelText = Label("EngineLevel", upgrades);
-        uc.breaksLevelText = Label("BrakesLevel", upgrades);
-        uc.steerLevelText = Label("SteerLevel", upgrades);
+        PriceTexts(uc);
         uc.engineButton = Btn("Engine", upgrades, uc.UpgradeEngine);
         uc.breaksButton = Btn("Brakes", upgrades, uc.UpgradeBreaks);
         uc.towButton = Btn("Steering", upgrades, uc.UpgradeSteering);
@@ -131,13 +125,7 @@ public static class MenuScene
 
         var shop = Obj("Shop", canvas, false);
         var shopController = shop.AddComponent<UpgradeController2>();
-        shopController.moneyText = Label("Money", shop);
-        shopController.engineText = Label("EnginePrice", shop);
-        shopController.breaksText = Label("BrakesPrice", shop);
-        shopController.steerText = Label("SteerPrice", shop);
-        shopController.engineLevelText = Label("EngineLevel", shop);
-        shopController.breaksLevelText = Label("BrakesLevel", shop);
-        shopController.steerLevelText = Label("SteerLevel", shop);
+        PriceTexts(shopController);
         shopController.engineButton = Btn("Engine", shop, shopController.UpgradeEngine);
         shopController.breaksButton = Btn("Brakes", shop, shopController.UpgradeBreaks);
         shopController.towButton = Btn("Steering", shop, shopController.UpgradeSteering);
@@ -154,5 +142,20 @@ public static class MenuScene
         menuController.gm = gm;
         menuController.loading = loading;
         Set(menuController, "storyModeCarTypes", Enumerable.Range(1, PlayerData.allLevelCount).Select(Levels.StoryCar).ToArray());
+    }
+
+    /// <summary>
+    /// The texts that the upgrade screen and the shop both have: money, and each upgrade's price
+    /// and level.
+    /// </summary>
+    static void PriceTexts(MonoBehaviour screen)
+    {
+        var texts = new[]
+        {
+            ("moneyText", "Money"), ("engineText", "EnginePrice"), ("breaksText", "BrakesPrice"), ("steerText", "SteerPrice"),
+            ("engineLevelText", "EngineLevel"), ("breaksLevelText", "BrakesLevel"), ("steerLevelText", "SteerLevel")
+        };
+        foreach (var (field, name) in texts)
+            Set(screen, field, Label(name, screen.gameObject));
     }
 }

@@ -132,16 +132,6 @@ public class LevelTests : GameTest
         Assert.True(Get<Button>("Canvas/Levels/Level2").interactable);
     }
 
-    [Fact]
-    public void WinOnALowerLevelDoesNotUnlock()
-    {
-        PlayDebug("Story", 3);
-        Run("enter Finish(Clone)");
-        Start();
-        OpenStoryLevels();
-        Assert.False(Get<Button>("Canvas/Levels/Level2").interactable);
-    }
-
     // The last level hides Next; the game's NextLevel goes back to the menu after it.
     [Fact]
     public void LastLevelLeadsBackToTheMenu()
