@@ -49,6 +49,15 @@ public class LevelTests : GameTest
         // Engine level 2 adds 2 x 5% of the base torque 1600; brakes level 1 add 5% of 2000.
         Assert.Equal(2100f, Get<RCCCarControllerV2>("Car4").brake);
         Assert.Equal(1760f, Get<RCCCarControllerV2>("Car4").engineTorque);
+        // The steering level 1 goes to the crane at a fifth: 0.1 / 5.
+        Assert.Equal(1.02f, Get<LoggingTruckManipulator>("Car4").sensitivity, 4);
+    }
+
+    [Fact]
+    public void BarrelDeliveryLoadsBarrels()
+    {
+        PlayDebug("Story", 5);
+        Assert.True(Active("Car5/Barrels") && !Active("Car5/Logs"));
     }
 
     [Fact]
@@ -67,6 +76,16 @@ public class LevelTests : GameTest
         Assert.False(Active("MainController/Arrow"));
         Assert.Throws<ArgumentException>(() => GameHost.Find("Finish(Clone)"));
         Assert.Equal("6650", Text("Canvas/Common/Money"));
+    }
+
+    [Fact]
+    public void StoryTimerRunsOnlyInStory()
+    {
+        Start(debug: true);
+        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/Career", "click Canvas/Menu/Game", "click Canvas/Levels/Level8",
+            "click Canvas/Garage/Cheat", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy", "wait 2");
+        Assert.True(Active("Car1"));
+        Assert.False(Active("Canvas/GUI/StoryTimerPanel"));
     }
 
     [Fact]

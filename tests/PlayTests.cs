@@ -232,6 +232,18 @@ public class PlayTests : GameTest
         Assert.Equal(Vector3.zero, Get<Rigidbody>("Evacuee").velocity);
     }
 
+    // The damper's own example: with 10 stored, a jump of 0.7 gives 9 and one of 1.2 or more 8.1.
+    // The first jump lands between the damper's reading and its check, and is stored.
+    [Theory]
+    [InlineData("0.7", -9f)]
+    [InlineData("1.2", -8.1f)]
+    public void DamperScalesTheStoredVelocityByTheJump(string jump, float velocity)
+    {
+        Play("Story", 1);
+        Run("wait 0.1", "hit Trailer 10", "wait 0.25", "hit Trailer " + jump, "wait 0.2");
+        Assert.Equal(velocity, Get<Rigidbody>("Trailer").velocity.z, 3);
+    }
+
     [Fact]
     public void PopupPoolPopsGrowsAndTakesPopupsBack()
     {
