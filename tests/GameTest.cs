@@ -66,12 +66,22 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// From the menu to the level buttons of a regime, and to a level's garage when given one.
+    /// </summary>
+    protected void Open(string regime, int level = 0)
+    {
+        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/" + regime, "click Canvas/Menu/Game");
+        if (level > 0)
+            Run("click Canvas/Levels/Level" + level);
+    }
+
+    /// <summary>
     /// From the menu to the game scene on a level of a regime (a debug build opens every level).
     /// </summary>
     protected void Play(string regime, int level)
     {
-        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/" + regime, "click Canvas/Menu/Game",
-            "click Canvas/Levels/Level" + level, "click Canvas/Garage/Buy");
+        Open(regime, level);
+        Run("click Canvas/Garage/Buy");
     }
 
     public void Dispose()

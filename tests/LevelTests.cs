@@ -22,16 +22,11 @@ public class LevelTests : GameTest
         return GameHost.Find(path).transform.position;
     }
 
-    void OpenStoryLevels()
-    {
-        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/Story", "click Canvas/Menu/Game");
-    }
-
     [Fact]
     public void LevelStartSetsUpTheTaskCarRouteAndUpgrades()
     {
         Start(debug: true);
-        OpenStoryLevels();
+        Open("Story");
         Run("click Canvas/Levels/Level4", "click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Engine", "click Canvas/Upgrades/Go");
 
         Assert.Equal("Level 4: take the cargo to the target.\nDrive carefully!", Text("Canvas/MissionMessage/Text"));
@@ -64,8 +59,8 @@ public class LevelTests : GameTest
     public void CareerLevelUsesTheCurrentCarAndItsDeliveryWithoutZone()
     {
         Start(debug: true);
-        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/Career", "click Canvas/Menu/Game", "click Canvas/Levels/Level7",
-            "click Canvas/Garage/Cheat", "click Canvas/Garage/Right", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy");
+        Open("Career", 7);
+        Run("click Canvas/Garage/Cheat", "click Canvas/Garage/Right", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy");
 
         Assert.True(Active("Car2"));
         Assert.False(Active("Car6"));
@@ -82,8 +77,8 @@ public class LevelTests : GameTest
     public void StoryTimerRunsOnlyInStory()
     {
         Start(debug: true);
-        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/Career", "click Canvas/Menu/Game", "click Canvas/Levels/Level8",
-            "click Canvas/Garage/Cheat", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy", "wait 2");
+        Open("Career", 8);
+        Run("click Canvas/Garage/Cheat", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy", "wait 2");
         Assert.True(Active("Car1"));
         Assert.False(Active("Canvas/GUI/StoryTimerPanel"));
     }
@@ -147,7 +142,7 @@ public class LevelTests : GameTest
 
         Start();
         Assert.Equal(610, PlayerData.Gold);
-        OpenStoryLevels();
+        Open("Story");
         Assert.True(Get<Button>("Canvas/Levels/Level2").interactable);
     }
 

@@ -18,16 +18,6 @@ public class MenuTests : GameTest
         return Regex.Matches(log.ToString(), Regex.Escape(text)).Count;
     }
 
-    /// <summary>
-    /// From the menu to the level buttons of a regime, and to a level's garage when given one.
-    /// </summary>
-    void Open(string regime, int level = 0)
-    {
-        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/" + regime, "click Canvas/Menu/Game");
-        if (level > 0)
-            Run("click Canvas/Levels/Level" + level);
-    }
-
     static string Texts(params string[] paths)
     {
         return string.Join(" ", paths.Select(p => Text("Canvas/" + p)));

@@ -21,8 +21,8 @@ public class PlayTests : GameTest
     void Career(params string[] garage)
     {
         Start(debug: true);
-        Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/Career", "click Canvas/Menu/Game",
-            "click Canvas/Levels/Level1", "click Canvas/Garage/Cheat");
+        Open("Career", 1);
+        Run("click Canvas/Garage/Cheat");
         Run(garage);
         Run("click Canvas/Garage/Buy", "click Canvas/Garage/Buy");
     }
