@@ -108,7 +108,7 @@ public static class GameHost
     public static GameObject Find(string path)
     {
         var names = path.Split('/');
-        var root = EngineLoop.Roots().LastOrDefault(go => go.name == names[0] || go.name.StartsWith(names[0] + " ["));
+        var root = EngineLoop.Roots().LastOrDefault(go => Named(go.name, names[0]));
         if (root == null)
             throw new ArgumentException("No object at " + path);
         Transform t = root.transform;
@@ -117,8 +117,7 @@ public static class GameHost
             Transform next = null;
             for (int c = 0; c < t.childCount; c++)
             {
-                // A Popup keeps its state in its name, as "Map [X] ".
-                if (t.GetChild(c).name == names[i] || t.GetChild(c).name.StartsWith(names[i] + " ["))
+                if (Named(t.GetChild(c).name, names[i]))
                     next = t.GetChild(c);
             }
             t = next;
@@ -126,6 +125,14 @@ public static class GameHost
         if (t == null)
             throw new ArgumentException("No object at " + path);
         return t.gameObject;
+    }
+
+    /// <summary>
+    /// A name matches as it is, or with the state that a Popup keeps in its name, as "Map [X] ".
+    /// </summary>
+    static bool Named(string name, string wanted)
+    {
+        return name == wanted || name.StartsWith(wanted + " [");
     }
 
     static string PathOf(Transform t)

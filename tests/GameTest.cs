@@ -84,6 +84,28 @@ public abstract class GameTest : IDisposable
         Run("click Canvas/Garage/Buy");
     }
 
+    /// <summary>
+    /// A Story level in a debug build, which opens every level.
+    /// </summary>
+    protected void PlayDebug(int level)
+    {
+        Start(debug: true);
+        Play("Story", level);
+    }
+
+    /// <summary>
+    /// A Career level in a debug build, on a car bought with the cheat's gold; the garage commands
+    /// pick the car.
+    /// </summary>
+    protected void PlayCareer(int level, params string[] garage)
+    {
+        Start(debug: true);
+        Open("Career", level);
+        Run("click Canvas/Garage/Cheat");
+        Run(garage);
+        Run("click Canvas/Garage/Buy", "click Canvas/Garage/Buy");
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);

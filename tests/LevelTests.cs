@@ -11,12 +11,6 @@ public class LevelTests : GameTest
 {
     const string Menu = "Canvas/Menu/Story: [button]";
 
-    void PlayDebug(string regime, int level)
-    {
-        Start(debug: true);
-        Play(regime, level);
-    }
-
     static Vector3 Position(string path)
     {
         return GameHost.Find(path).transform.position;
@@ -51,16 +45,14 @@ public class LevelTests : GameTest
     [Fact]
     public void BarrelDeliveryLoadsBarrels()
     {
-        PlayDebug("Story", 5);
+        PlayDebug(5);
         Assert.True(Active("Car5/Barrels") && !Active("Car5/Logs"));
     }
 
     [Fact]
     public void CareerLevelUsesTheCurrentCarAndItsDeliveryWithoutZone()
     {
-        Start(debug: true);
-        Open("Career", 7);
-        Run("click Canvas/Garage/Cheat", "click Canvas/Garage/Right", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy");
+        PlayCareer(7, "click Canvas/Garage/Right");
 
         Assert.True(Active("Car2"));
         Assert.False(Active("Car6"));
@@ -76,9 +68,8 @@ public class LevelTests : GameTest
     [Fact]
     public void StoryTimerRunsOnlyInStory()
     {
-        Start(debug: true);
-        Open("Career", 8);
-        Run("click Canvas/Garage/Cheat", "click Canvas/Garage/Buy", "click Canvas/Garage/Buy", "wait 2");
+        PlayCareer(8);
+        Run("wait 2");
         Assert.True(Active("Car1"));
         Assert.False(Active("Canvas/GUI/StoryTimerPanel"));
     }
@@ -109,7 +100,7 @@ public class LevelTests : GameTest
     public void RouteLeadsThroughItsCheckpointsInOrder(int level, string route)
     {
         var points = route.Split(' ').Select(p => p.StartsWith("K") ? "Map/Keys/" + p : "Map/Paths/" + p).ToArray();
-        PlayDebug("Story", level);
+        PlayDebug(level);
         for (int i = 0; i < points.Length - 1; i++)
         {
             Run("enter " + points[i]);
@@ -123,7 +114,7 @@ public class LevelTests : GameTest
     [Fact]
     public void ResetCheckPointsArraysRestoresAReversedPath()
     {
-        PlayDebug("Story", 4);
+        PlayDebug(4);
         Assert.Contains("waypoints=[[1], [0]]", Run("inspect Map/Paths/P12"));
         Run("menu MainController/NavigationController ResetCheckPointsArrays");
         Assert.Contains("waypoints=[[0], [1]]", Run("inspect Map/Paths/P12"));
@@ -150,7 +141,7 @@ public class LevelTests : GameTest
     [Fact]
     public void LastLevelLeadsBackToTheMenu()
     {
-        PlayDebug("Story", 40);
+        PlayDebug(40);
         Run("enter Finish(Clone)");
         Assert.False(Active("Canvas/Win/Next"));
         Get<GameManager>("GameManager").NextLevel();
@@ -166,7 +157,7 @@ public class LevelTests : GameTest
     [InlineData(10, false)]
     public void RatingPromptOnlyAfterLevels5To9Odd(int level, bool asked)
     {
-        PlayDebug("Story", level);
+        PlayDebug(level);
         Run("enter Finish(Clone)");
         Assert.Equal(asked, log.ToString().Contains("Rate us:"));
     }
@@ -177,7 +168,7 @@ public class LevelTests : GameTest
     [InlineData("Menu", 3, null)]
     public void WinButtonsGoOnRestartOrLeave(string button, int level, string mission)
     {
-        PlayDebug("Story", level);
+        PlayDebug(level);
         Run("enter Finish(Clone)", "click Canvas/Win/" + button);
         if (mission == null)
             Assert.Contains(Menu, Run("show"));
@@ -235,7 +226,7 @@ public class LevelTests : GameTest
     [InlineData(8, "Canvas/GUI/StoryTimerPanel/Text", "01:29", "01:26")]
     public void TimerCountsDownAndLosesAtZero(int level, string timer, string early, string later)
     {
-        PlayDebug("Story", level);
+        PlayDebug(level);
         Run("wait 1.5");
         Assert.Equal(early, Text(timer));
         Run("wait 3");
@@ -253,7 +244,7 @@ public class LevelTests : GameTest
     [InlineData(8, "StoryTimer")]
     public void TimerRunningOutAfterTheWinDoesNotLose(int level, string timer)
     {
-        PlayDebug("Story", level);
+        PlayDebug(level);
         Run("wait 3.5", "enter Finish(Clone)", "key M", "key M", "wait 96");
         Assert.False(Active(timer));
         Assert.False(Active("Canvas/Lose"));
@@ -263,7 +254,7 @@ public class LevelTests : GameTest
     [Fact]
     public void DelicateCargoCountsHitsDownAndBreaks()
     {
-        PlayDebug("Story", 3);
+        PlayDebug(3);
         Assert.Equal("3/3", Text("Canvas/GUI/Durability"));
         string screen = Run("hit Car3 10", "show");
         Assert.Equal("2/3", Text("Canvas/GUI/Durability"));
@@ -281,7 +272,7 @@ public class LevelTests : GameTest
     [InlineData("5", "2/3")]
     public void OnlyHitsAtTheMinimumForceCount(string speed, string durability)
     {
-        PlayDebug("Story", 3);
+        PlayDebug(3);
         Run("hit Car3 " + speed);
         Assert.Equal(durability, Text("Canvas/GUI/Durability"));
     }

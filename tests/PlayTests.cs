@@ -12,21 +12,6 @@ using Xunit;
 /// </summary>
 public class PlayTests : GameTest
 {
-    void Level(int level)
-    {
-        Start(debug: true);
-        Play("Story", level);
-    }
-
-    void Career(params string[] garage)
-    {
-        Start(debug: true);
-        Open("Career", 1);
-        Run("click Canvas/Garage/Cheat");
-        Run(garage);
-        Run("click Canvas/Garage/Buy", "click Canvas/Garage/Buy");
-    }
-
     static RCCCarControllerV2 Rcc(string car)
     {
         return Get<RCCCarControllerV2>(car);
@@ -35,7 +20,7 @@ public class PlayTests : GameTest
     [Fact]
     public void DrivingControlsAnswerTheDashboard()
     {
-        Level(5);
+        PlayDebug(5);
         Run("click Canvas/CarGUI/LowOff", "click Canvas/CarGUI/DiffOff", "click Canvas/CarGUI/Gear",
             "click Canvas/CarGUI/Camera", "click Canvas/Common/Pause");
         Assert.True(Active("Canvas/CarGUI/LowOn") && !Active("Canvas/CarGUI/LowOff"));
@@ -53,7 +38,7 @@ public class PlayTests : GameTest
     [Fact]
     public void LowGearAndDiffLockToggleBackAndStayOnForSmallCars()
     {
-        Level(5);
+        PlayDebug(5);
         var car = Rcc("Car5");
         float torque = car.engineTorque;
         Run("click Canvas/CarGUI/LowOff");
@@ -72,7 +57,7 @@ public class PlayTests : GameTest
     [Fact]
     public void GearSwitchesOnlyBelowGearTwo()
     {
-        Level(5);
+        PlayDebug(5);
         var car = Rcc("Car5");
         Run("click Canvas/CarGUI/Gear");
         Assert.True(car.reverseGear && !car.automaticGear && car.currentGear == 0);
@@ -104,7 +89,7 @@ public class PlayTests : GameTest
     [Fact]
     public void TowTruckHitchesUnhitchesAndPaysForCrashes()
     {
-        Level(6);
+        PlayDebug(6);
         Run("click Canvas/CarGUI/Tow", "enter Car7/TipLeft Evacuee", "enter Car7/TipRight Evacuee",
             "click Canvas/CarGUI/Attach", "wait 0.1");
         Assert.Equal("Evacuee", Get<ConfigurableJoint>("Car7/Hand").connectedBody.name);
@@ -120,7 +105,7 @@ public class PlayTests : GameTest
     [Fact]
     public void HitchNeedsBothTipsOnOneCarAndWaitsOutTheCooldown()
     {
-        Level(6);
+        PlayDebug(6);
         Run("click Canvas/CarGUI/Tow", "enter Car7/TipLeft Evacuee", "wait 0.1");
         Assert.StartsWith("Not clickable", Run("click Canvas/CarGUI/Attach"));
         Run("enter Car7/TipRight Evacuee", "exit Car7/TipLeft Evacuee", "wait 0.1");
@@ -136,7 +121,7 @@ public class PlayTests : GameTest
     [Fact]
     public void CrashPenaltyNeedsSevenComesOncePerFiveSecondsAndStopsAtZero()
     {
-        Level(6);
+        PlayDebug(6);
         Run("wait 4", "hit Car7 6");
         Assert.False(Active("Pool/Popup/Item1"));
         Run("hit Car7 10", "hit Car7 10", "wait 1");
@@ -199,15 +184,15 @@ public class PlayTests : GameTest
         Play("Story", 1);
         Assert.True(Active("LevelObjects/StorySign") && !Active("LevelObjects/CareerSign"));
         Assert.False(Active("Zones/TaskGiver"));
-        Level(2);
+        PlayDebug(2);
         Assert.True(Active("Zones/TaskGiver"));
-        Level(6);
+        PlayDebug(6);
         Assert.Equal(25f, Get<RCCCarCamera>("MainCamera").distance);
         Assert.Equal(13f, Get<RCCCarCamera>("MainCamera").height);
         Run("event Car7/Hand PlayTowSound");
         Assert.Contains("AudioSource plays hydraulic", log.ToString());
         Assert.True(Get<AudioManager>("AudioManager").clipSource.loop);
-        Career();
+        PlayCareer(1);
         Assert.True(Active("LevelObjects/CareerSign") && !Active("LevelObjects/StorySign") && !Active("LevelObjects/Billboard"));
     }
 
@@ -247,7 +232,7 @@ public class PlayTests : GameTest
     [Fact]
     public void PopupPoolPopsGrowsAndTakesPopupsBack()
     {
-        Level(3);
+        PlayDebug(3);
         Run("hit Car3 10");
         float y = GameHost.Find("Pool/Popup/Item1").transform.position.y;
         Run("hit Car3 10", "wait 1.5");
@@ -324,7 +309,7 @@ public class PlayTests : GameTest
     [Fact]
     public void NavigationArrowStartsAndStops()
     {
-        Level(7);
+        PlayDebug(7);
         var arrow = Get<NavigationArrow>("MainController/Arrow");
         arrow.StartArrow(GameHost.Find("Map/Keys/K5").transform);
         Run("wait 0.1");
@@ -337,7 +322,7 @@ public class PlayTests : GameTest
     [Fact]
     public void TaskGiverTellsItsListenersWhenNotBlocked()
     {
-        Career("click Canvas/Garage/Right");
+        PlayCareer(1, "click Canvas/Garage/Right");
         var giver = Get<TaskGiver>("Zones/TaskGiver");
         var heard = new List<TaskGiver>();
         giver.TaskCanBeStarted += heard.Add;
