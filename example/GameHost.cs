@@ -62,7 +62,7 @@ public static class GameHost
                     break;
                 case "enter":
                 case "exit":
-                    output = Trigger(parts, parts[0] == "enter" ? "OnTriggerEnter" : "OnTriggerExit");
+                    output = Trigger(parts, parts[0] == "enter");
                     break;
                 case "hit":
                     output = Hit(parts);
@@ -155,16 +155,17 @@ public static class GameHost
     }
 
     /// <summary>
-    /// The player's car, or OTHER, drives into or out of the trigger at PATH.
+    /// The player's car, or OTHER, drives into or out of the trigger at PATH, when both are active
+    /// with an enabled collider.
     /// </summary>
-    static string Trigger(string[] parts, string message)
+    static string Trigger(string[] parts, bool enter)
     {
         var zone = Find(parts[1]);
         var other = parts.Length > 2 ? Find(parts[2]) : Player();
-        if (message == "OnTriggerEnter")
+        if (!EngineLoop.Touch(zone.GetComponent<Collider>(), other.GetComponent<Collider>(), enter))
+            return "No active trigger at " + parts[1] + " for " + other.name;
+        if (enter)
             other.transform.position = zone.transform.position;
-        zone.SendMessage(message, other.GetComponent<Collider>());
-        other.SendMessage(message, zone.GetComponent<Collider>());
         return "";
     }
 
@@ -223,36 +224,47 @@ public static class GameHost
         {
             if (component is Transform)
                 continue;
-            var type = component.GetType();
-            text.Append("  " + type.Name + (component is Behaviour b && !b.enabled ? " (disabled)" : "") + ":");
-            for (var k = type; k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour); k = k.BaseType)
-            {
-                foreach (var field in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
-                        text.Append(" " + field.Name + "=" + Value(field.GetValue(component)));
-                }
-                foreach (var property in k.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                {
-                    if (property.CanWrite && property.GetIndexParameters().Length == 0 && k.Assembly == typeof(Component).Assembly)
-                        text.Append(" " + property.Name + "=" + Value(property.GetValue(component)));
-                }
-            }
-            text.AppendLine();
+            text.AppendLine("  " + component.GetType().Name + (component is Behaviour b && !b.enabled ? " (disabled)" : "") + ":" + Fields(component));
         }
         if (t.childCount > 0)
             text.AppendLine("  children: " + string.Join(", ", Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).name)));
         return text.ToString();
     }
 
+    /// <summary>
+    /// The public and serialized fields of a component or asset, and the engine's settable properties.
+    /// </summary>
+    static string Fields(UnityEngine.Object target)
+    {
+        var text = new StringBuilder();
+        for (var k = target.GetType(); k != typeof(Component) && k != typeof(Behaviour) && k != typeof(MonoBehaviour) && k != typeof(UnityEngine.Object); k = k.BaseType)
+        {
+            foreach (var field in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (field.IsPublic || field.IsDefined(typeof(SerializeField)))
+                    text.Append(" " + field.Name + "=" + Value(field.GetValue(target)));
+            }
+            foreach (var property in k.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            {
+                if (property.CanWrite && property.GetIndexParameters().Length == 0 && k.Assembly == typeof(Component).Assembly)
+                    text.Append(" " + property.Name + "=" + Value(property.GetValue(target)));
+            }
+        }
+        return text.ToString();
+    }
+
     static string Value(object value)
     {
+        if (value is Material material)
+            return "{" + Fields(material).Trim() + "}";
         if (value is UnityEngine.Object o)
             return o == null ? "null" : o.name;
         if (value == null)
             return "null";
         if (value is string s)
             return "\"" + s + "\"";
+        if (value is IDictionary map)
+            return "{" + string.Join(", ", map.Keys.Cast<object>().Select(key => key + "=" + Value(map[key]))) + "}";
         if (value is IList list)
             return "[" + string.Join(", ", list.Cast<object>().Take(12).Select(Value)) + (list.Count > 12 ? ", ..." : "") + "]";
         if (value is float f)

@@ -181,7 +181,7 @@ public static class GameScene
         gm.map.key = KeyCode.M;
         Btn("Close", mapPanel, gm.map.Close);
 
-        var tutorial = Obj("Tutorial", canvas);
+        var tutorial = Obj("Tutorial", canvas, false);
         Btn("Done", tutorial, () => { gm.TutorialCompleted(); tutorial.SetActive(false); });
         gm.tutorialObject = tutorial;
         gm.tutorialLogging = Obj("TutorialLogging", canvas, false);
@@ -355,12 +355,12 @@ public static class GameScene
         var cliff = Obj("Cliff", zones, new Vector3(-300, 0, 0));
         cliff.AddComponent<BoxCollider>().isTrigger = true;
         cliff.AddComponent<GameOver>().loseType = LoseType.crush;
-        Obj("DirtZone", zones, new Vector3(50, 0, 50)).AddComponent<DirtTrigger>();
-        Obj("SnowZone", zones, new Vector3(50, 0, -50)).AddComponent<SnowTrigger>();
-        var gate = Obj("Gate", zones, new Vector3(-20, 0, 0)).AddComponent<AnimationTrigger>();
+        Zone<DirtTrigger>("DirtZone", zones, new Vector3(50, 0, 50));
+        Zone<SnowTrigger>("SnowZone", zones, new Vector3(50, 0, -50));
+        var gate = Zone<AnimationTrigger>("Gate", zones, new Vector3(-20, 0, 0));
         gate.Animator = Obj("GateDoor", gate.gameObject).AddComponent<Animator>();
         gate.NameOfTrigger = "Open";
-        var giver = Obj("TaskGiver", zones, new Vector3(0, 0, 50)).AddComponent<TaskGiver>();
+        var giver = Zone<TaskGiver>("TaskGiver", zones, new Vector3(0, 0, 50));
         giver.task = new Task { carType = CarType.car2, description = "Take the timber to the sawmill" };
 
         var logRoot = Obj("LogOnRopes", null, new Vector3(30, 5, 0));
@@ -473,5 +473,15 @@ public static class GameScene
             }
         }
         gm.taskController = taskController;
+    }
+
+    /// <summary>
+    /// An object with a trigger collider and the script that waits for its messages.
+    /// </summary>
+    static T Zone<T>(string name, GameObject parent, Vector3 position) where T : Component
+    {
+        var zone = Obj(name, parent, position);
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        return zone.AddComponent<T>();
     }
 }

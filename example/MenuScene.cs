@@ -74,7 +74,8 @@ public static class MenuScene
         // The garage.
         var garage = Obj("Garage", canvas, false);
         var gm = garage.AddComponent<GarageMenu>();
-        gm.MoneyText = Label("Money", garage);
+        gm.gold = Obj("Gold", garage);
+        gm.MoneyText = Label("Money", gm.gold);
         gm.CostText = Label("Cost", garage);
         gm.EngineText = Label("Engine", garage);
         gm.BreaksText = Label("Breaks", garage);
@@ -93,7 +94,6 @@ public static class MenuScene
         gm.par1 = Obj("Par1", garage);
         gm.par2 = Obj("Par2", garage);
         gm.par3 = Obj("Par3", garage);
-        gm.gold = Obj("Gold", garage);
         var models = Obj("GarageCars");
         gm.CarList = Enumerable.Range(1, 7).Select(i => Obj("Model" + i, models)).ToList();
         gm.Brakes = new List<int> { 50, 60, 70, 80, 55, 65, 90 };
@@ -107,7 +107,7 @@ public static class MenuScene
         }
         steering.AddComponent<RenameChildes>().buttonText = "Steering";
 
-        // The upgrade screen and the shop, over the garage.
+        // The upgrade screen in place of the garage, and the shop in place of the upgrade screen.
         var upgrades = Obj("Upgrades", canvas, false);
         var uc = upgrades.AddComponent<UpgradeController>();
         uc.menu = menuController;
@@ -117,9 +117,9 @@ public static class MenuScene
         uc.towButton = Btn("Steering", upgrades, uc.UpgradeSteering);
         uc.go = Btn("Go", upgrades, menuController.StartGame);
         uc.missionButton = Btn("Mission", upgrades, () => upgrades.SetActive(false)).gameObject;
-        uc.garageButton = Btn("Garage", upgrades, () => upgrades.SetActive(false)).gameObject;
+        uc.garageButton = Btn("Garage", upgrades, () => { upgrades.SetActive(false); garage.SetActive(true); }).gameObject;
         uc.garageCamera = garageCamera;
-        gm.UpgradeButton = Btn("Upgrade", garage, () => upgrades.SetActive(true));
+        gm.UpgradeButton = Btn("Upgrade", garage, () => { garage.SetActive(false); upgrades.SetActive(true); });
         gm.EarnButton = Btn("Earn", garage, () => garage.SetActive(false));
         Btn("Back", garage, () => garage.SetActive(false));
 
@@ -129,8 +129,8 @@ public static class MenuScene
         shopController.engineButton = Btn("Engine", shop, shopController.UpgradeEngine);
         shopController.breaksButton = Btn("Brakes", shop, shopController.UpgradeBreaks);
         shopController.towButton = Btn("Steering", shop, shopController.UpgradeSteering);
-        Btn("Close", shop, () => shop.SetActive(false));
-        Btn("Shop", garage, () => shop.SetActive(true));
+        Btn("Close", shop, () => { shop.SetActive(false); upgrades.SetActive(true); });
+        Btn("Shop", upgrades, () => { upgrades.SetActive(false); shop.SetActive(true); });
 
         menuController.lvl_buttons = buttons;
         menuController.levelsContainer = levels;

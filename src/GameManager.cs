@@ -253,6 +253,7 @@ public class GameManager : MonoBehaviour
 		{
             if (PlayerData.missionLevel == 1)
             {
+                tutorialObject.SetActive(true);
             } 
 		}
     }
@@ -472,6 +473,7 @@ public class GameManager : MonoBehaviour
     public void LoadLast()
     {
         PlayerData.missionLevel = PlayerData.HighestLevel;
+        PlayerData.instance.SaveData();
         SceneManager.LoadScene("game");
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 public class URLButton : MonoBehaviour {
@@ -11,13 +12,12 @@ public class URLButton : MonoBehaviour {
     }
 
     /// <summary>
-    /// The publisher name comes from the first 15 characters of the identifier. If no case matches,
-    /// companyName keeps its previous value. An identifier shorter than 15 characters makes
-    /// Substring throw.
+    /// The publisher name comes from the identifier's company part, its first two dot-separated
+    /// names. If no case matches, companyName keeps its previous value.
     /// </summary>
     void SetCompanyName()
     {
-        switch (bundle.Substring(0,15))
+        switch (string.Join(".", bundle.Split('.').Take(2)))
         {
             case "com.evrotro":
                 companyName = "Publisher+One";

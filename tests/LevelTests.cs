@@ -60,6 +60,7 @@ public class LevelTests : GameTest
         Assert.True(Active("Deliveries/D0"));
         Assert.False(Active("Deliveries/D1"));
         Assert.False(Get<SphereCollider>("TaskController").enabled);
+        Assert.Equal("No active trigger at TaskController for Car2", Run("exit TaskController"));
         Assert.False(Active("MainController/Arrow"));
         Assert.Throws<ArgumentException>(() => GameHost.Find("Finish(Clone)"));
         Assert.Equal("6650", Text("Canvas/Common/Money"));
@@ -135,6 +136,17 @@ public class LevelTests : GameTest
         Assert.Equal(610, PlayerData.Gold);
         Open("Story");
         Assert.True(Get<Button>("Canvas/Levels/Level2").interactable);
+    }
+
+    [Fact]
+    public void NextGivesTheNextStoryCarItsOwnUpgrades()
+    {
+        Open("Story", 1);
+        Run("click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Engine", "click Canvas/Upgrades/Go",
+            "enter Finish(Clone)", "click Canvas/Win/Next");
+        Assert.True(Active("Car2"));
+        // Engine level 1 of car2 adds 5% of its base torque 1200, and its low gear doubles that.
+        Assert.Equal(2520f, Get<RCCCarControllerV2>("Car2").engineTorque);
     }
 
     // The last level hides Next; the game's NextLevel goes back to the menu after it.

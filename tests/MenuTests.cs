@@ -33,7 +33,7 @@ public class MenuTests : GameTest
     {
         Assert.Equal(Welcome, Text("Canvas/Message/Panel/Text"));
         Open("Career", 1);
-        Assert.Equal("500", Text("Canvas/Garage/Money"));
+        Assert.Equal("500", Text("Canvas/Garage/Gold/Money"));
         var prices = Enumerable.Range(0, 7).Select(i =>
         {
             string cost = Text("Canvas/Garage/Buy/Cost");
@@ -75,7 +75,7 @@ public class MenuTests : GameTest
         Start(debug: true);
         Open("Story", 6);
         Assert.True(Active("GarageCars/Model7"));
-        Assert.False(Active("Canvas/Garage/Left") || Active("Canvas/Garage/Right"));
+        Assert.False(Active("Canvas/Garage/Left") || Active("Canvas/Garage/Right") || Active("Canvas/Garage/Gold/Money"));
         Assert.True(Active("Canvas/Garage/Info"));
         Assert.Equal("GO", Text("Canvas/Garage/Buy/Cost"));
         Run("click Canvas/Garage/Buy");
@@ -112,7 +112,7 @@ public class MenuTests : GameTest
         Open("Story", 5);
         Run("click Canvas/Garage/Cheat", "click Canvas/Garage/Upgrade");
         Clicks("Upgrades/" + upgrade, clicks);
-        Run("click Canvas/Upgrades/Mission", "click Canvas/Garage/Back", "click Canvas/Levels/Level5");
+        Run("click Canvas/Upgrades/Mission", "click Canvas/Levels/Level5");
         Assert.Equal(figure, Text(path));
     }
 
@@ -126,7 +126,7 @@ public class MenuTests : GameTest
         Assert.Equal("1000", Text("Canvas/Garage/Buy/Cost"));
         Assert.Equal(Color.white, Get<Text>("Canvas/Garage/Buy/Cost").color);
         Run("click Canvas/Garage/Buy");
-        Assert.Equal("9500", Text("Canvas/Garage/Money"));
+        Assert.Equal("9500", Text("Canvas/Garage/Gold/Money"));
         Assert.Equal("GO", Text("Canvas/Garage/Buy/Cost"));
         Assert.Contains("AudioSource plays buy", log.ToString());
         Start();
@@ -147,6 +147,7 @@ public class MenuTests : GameTest
         Assert.Equal(Color.red, Get<Text>("Canvas/Garage/Buy/Cost").color);
         Assert.Equal(500, PlayerData.Gold);
         Assert.DoesNotContain("AudioSource plays buy", log.ToString());
+        Assert.Equal("Not clickable: Canvas/Garage/Upgrade", Run("click Canvas/Garage/Upgrade"));
         Run("click Canvas/Garage/Back");
         Open("Story", 1);
         Run("click Canvas/Garage/Upgrade");
@@ -165,7 +166,7 @@ public class MenuTests : GameTest
         Assert.Equal("LEVEL 2 LEVEL 2 LEVEL 2", Texts("Upgrades/EngineLevel", "Upgrades/BrakesLevel", "Upgrades/SteerLevel"));
         Assert.Equal("200", Text("Canvas/Upgrades/EnginePrice"));
         Assert.Equal(3, Count("AudioSource plays upgrade"));
-        Run("click Canvas/Upgrades/Mission", "click Canvas/Garage/Shop", "click Canvas/Shop/Engine");
+        Run("click Canvas/Upgrades/Shop", "click Canvas/Shop/Engine");
         Assert.Equal("0 LEVEL 3 300", Texts("Shop/Money", "Shop/EngineLevel", "Shop/EnginePrice"));
         Assert.Equal("LEVEL 2", Text("Canvas/Shop/BrakesLevel"));
     }
@@ -180,7 +181,7 @@ public class MenuTests : GameTest
         Start(debug: true);
         Open("Story", 1);
         Run("click Canvas/Garage/Cheat");
-        Run("click Canvas/Garage/" + (screen == "Shop" ? "Shop" : "Upgrade"));
+        Run("click Canvas/Garage/Upgrade", screen == "Shop" ? "click Canvas/Upgrades/Shop" : "");
         Clicks(screen + "/Engine", clicks);
         string text = Texts(screen + "/Money", screen + "/EngineLevel", screen + "/EnginePrice");
         Assert.StartsWith(shown, text);
@@ -193,15 +194,18 @@ public class MenuTests : GameTest
         Start(debug: true);
         Open("Career", 1);
         Run("click Canvas/Garage/Cheat", "click Canvas/Garage/Buy", "click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Brakes",
-            "click Canvas/Upgrades/Garage", "click Canvas/Garage/Back");
+            "click Canvas/Upgrades/Garage");
+        Assert.Equal("7900 BREAKS: 55", Texts("Garage/Gold/Money", "Garage/Breaks"));
+        Assert.True(Active("GarageCars/Model1"));
+        Run("click Canvas/Garage/Back");
         Open("Story", 1);
         Run("click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Engine");
         Start();
         Open("Story", 1);
-        Run("click Canvas/Garage/Shop");
+        Run("click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Shop");
         Assert.Equal("LEVEL 2 LEVEL 1", Texts("Shop/EngineLevel", "Shop/BrakesLevel"));
-        Run("click Canvas/Shop/Close", "click Canvas/Garage/Back", "click Canvas/Menu/Career", "click Canvas/Menu/Game",
-            "click Canvas/Levels/Level1", "click Canvas/Garage/Shop");
+        Run("click Canvas/Shop/Close", "click Canvas/Upgrades/Mission", "click Canvas/Menu/Career", "click Canvas/Menu/Game",
+            "click Canvas/Levels/Level1", "click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Shop");
         Assert.Equal("LEVEL 1 LEVEL 2", Texts("Shop/EngineLevel", "Shop/BrakesLevel"));
     }
 
@@ -210,13 +214,13 @@ public class MenuTests : GameTest
     {
         Play("Story", 1);
         Run("enter Finish(Clone)", "wait 2", "click Canvas/Win/Menu",
-            "click Canvas/Menu/Story", "click Canvas/Menu/Game", "click Canvas/Levels/Level1", "click Canvas/Garage/Upgrade",
-            "click Canvas/Upgrades/Engine", "click Canvas/Upgrades/Mission", "click Canvas/Garage/Steering/2");
+            "click Canvas/Menu/Story", "click Canvas/Menu/Game", "click Canvas/Levels/Level1", "click Canvas/Garage/Steering/2",
+            "click Canvas/Garage/Upgrade", "click Canvas/Upgrades/Engine", "click Canvas/Upgrades/Mission");
         Start();
         Open("Story", 1);
         Run("click Canvas/Garage/Upgrade");
         Assert.Equal("510 LEVEL 2", Texts("Upgrades/Money", "Upgrades/EngineLevel"));
-        Assert.Equal("", Run("click Canvas/Garage/Back", "click Canvas/Levels/Level2"));
+        Assert.Equal("", Run("click Canvas/Upgrades/Mission", "click Canvas/Levels/Level2"));
         Assert.Equal(2, PlayerData.steeringType);
         Run("menu PlayerData Clear");
         Start();
@@ -245,8 +249,19 @@ public class MenuTests : GameTest
     {
         Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/RateUs", "click Canvas/Menu/MoreGames", "click Canvas/Menu/Link");
         Assert.Contains("OpenURL: market://details?id=com.DefaultCompany.TruckGame", log.ToString());
-        Assert.Contains("OpenURL: market://search?q=pub:", log.ToString());
+        Assert.Contains("OpenURL: market://search?q=pub:" + System.Environment.NewLine, log.ToString());
         Assert.Contains("OpenURL: https://example.com/truck-driver-news", log.ToString());
+        Application.identifier = "com.zalteza.trucks";
+        try
+        {
+            Start();
+            Run("click Canvas/Message/Panel/Close", "click Canvas/Menu/MoreGames");
+        }
+        finally
+        {
+            Application.identifier = "com.DefaultCompany.TruckGame";
+        }
+        Assert.Contains("OpenURL: market://search?q=pub:Publisher+Three", log.ToString());
     }
 
     [Fact]

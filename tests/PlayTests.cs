@@ -28,11 +28,20 @@ public class PlayTests : GameTest
         Assert.True(Rcc("Car5").reverseGear && Get<Scrollbar>("Canvas/CarGUI/GearScroll").value == 1);
         Assert.True(Get<RCCCameraOrbit>("OrbitCamera").enabled && !Get<RCCCarCamera>("MainCamera").enabled);
         Assert.True(Active("Canvas/PausePanel") && Time.timeScale == 0);
-        Run("click Canvas/PausePanel/Play", "click Canvas/Tutorial/Done");
+        Run("click Canvas/PausePanel/Play");
         Assert.True(!Active("Canvas/PausePanel") && Time.timeScale == 1);
         Assert.False(Active("Canvas/Tutorial"));
+    }
+
+    [Fact]
+    public void TutorialShowsOnLevelOneUntilDoneIsSaved()
+    {
+        Play("Story", 1);
+        Assert.Equal("", Run("click Canvas/Tutorial/Done"));
+        Assert.False(Active("Canvas/Tutorial"));
         Start();
-        Assert.Equal(1, PlayerData.tutorialCompleted);
+        Play("Story", 1);
+        Assert.False(Active("Canvas/Tutorial"));
     }
 
     [Fact]
@@ -169,10 +178,15 @@ public class PlayTests : GameTest
             Run("exit " + zone);
             Assert.False(gm.inDirt);
         }
+        // The dirt zone's stay sets inDirt again after the snow zone's exit clears it.
+        Run("enter Zones/DirtZone", "enter Zones/SnowZone", "exit Zones/SnowZone");
+        Assert.True(gm.inDirt);
+        Run("exit Zones/DirtZone", "wait 0.1");
+        Assert.False(gm.inDirt);
         Run("enter Zones/Gate");
-        Assert.True(Get<Animator>("Zones/Gate/GateDoor").GetBool("Open"));
+        Assert.Contains("parameters={Open=True}", Run("inspect Zones/Gate/GateDoor"));
         Run("exit Zones/Gate", "enter Finish(Clone)");
-        Assert.False(Get<Animator>("Zones/Gate/GateDoor").GetBool("Open"));
+        Assert.Contains("parameters={Open=False}", Run("inspect Zones/Gate/GateDoor"));
         Assert.False(Get<MeshRenderer>("Finish(Clone)").enabled);
         Run("exit Finish(Clone)");
         Assert.True(Get<MeshRenderer>("Finish(Clone)").enabled);
@@ -304,6 +318,7 @@ public class PlayTests : GameTest
         Play("Story", 1);
         Run("enter Finish(Clone)", "menu GameManager LoadHigest");
         Assert.StartsWith("Level 2:", Text("Canvas/MissionMessage/Text"));
+        Assert.Equal(2, PlayerData.missionLevel);
     }
 
     [Fact]

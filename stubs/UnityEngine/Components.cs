@@ -136,11 +136,11 @@ public class LineRenderer : Renderer
     public void SetWidth(float start, float end) => (startWidth, endWidth) = (start, end);
 }
 
-/// <summary>Shader values keyed by name; a missing name reads 0.</summary>
+/// <summary>Shader values keyed by name; a missing name reads 0. The inspector shows them.</summary>
 public class Material : Object
 {
-    readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-    readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+    [SerializeField] readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+    [SerializeField] readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 
     public Material(string name = "") => this.name = name;
 
@@ -168,15 +168,15 @@ public class ParticleSystem : Component
         || withChildren && GetComponentsInChildren<ParticleSystem>().Any(p => p != this && p.IsAlive(false));
 }
 
-/// <summary>An animation state machine; it keeps the state name and bools.</summary>
+/// <summary>An animation state machine; it keeps the state name and the bools, which inspect shows.</summary>
 public class Animator : Behaviour
 {
-    readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+    [SerializeField] readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
     internal string state;
 
     public void Play(string stateName) => state = stateName;
-    public void SetBool(string name, bool value) => bools[name] = value;
-    public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+    public void SetBool(string name, bool value) => parameters[name] = value;
+    public bool GetBool(string name) => parameters.TryGetValue(name, out bool v) && v;
 }
 
 /// <summary>A sound clip.</summary>
@@ -185,12 +185,12 @@ public class AudioClip : Object
     public AudioClip(string name = "") => this.name = name;
 }
 
-/// <summary>Plays clips by printing them.</summary>
+/// <summary>Plays clips by printing them; the inspector shows whether it is playing.</summary>
 public class AudioSource : Behaviour
 {
     public AudioClip clip;
     public bool loop;
-    internal bool playing;
+    [SerializeField] internal bool playing;
 
     public void Play()
     {

@@ -15,6 +15,7 @@ public static class EngineLoop
     static readonly List<Coroutine> coroutines = new List<Coroutine>();
     static readonly List<Object> doomed = new List<Object>();
     static readonly Dictionary<(Type, string), MethodInfo> methods = new();
+    static readonly List<(Collider trigger, Collider other)> inside = new();
     const BindingFlags All = BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     static int frame;
     internal static string pendingScene;
@@ -42,6 +43,8 @@ public static class EngineLoop
             Send(m, "Start");
         }
         Each("FixedUpdate");
+        inside.RemoveAll(p => !p.trigger || !p.other);
+        inside.FindAll(p => Touches(p.trigger, p.other)).ForEach(p => Tell(p.trigger, p.other, "OnTriggerStay"));
         RunCoroutines(true);
         Each("Update");
         RunCoroutines(false);
@@ -69,11 +72,41 @@ public static class EngineLoop
         coroutines.Clear();
         invokes.Clear();
         doomed.Clear();
+        inside.Clear();
         pendingScene = null;
         frame = 0;
         Input.down.Clear();
         Time.Reset();
         PlayerPrefs.cache = null;
+    }
+
+    /// <summary>
+    /// Host's: the other collider enters or leaves the trigger, and both objects are told; until it
+    /// leaves, they are told OnTriggerStay every physics step. False, with nothing told, when either
+    /// collider is missing, disabled or on an inactive object, or neither is a trigger.
+    /// </summary>
+    public static bool Touch(Collider trigger, Collider other, bool enter)
+    {
+        if (!Touches(trigger, other))
+        {
+            return false;
+        }
+        inside.Remove((trigger, other));
+        if (enter)
+        {
+            inside.Add((trigger, other));
+        }
+        Tell(trigger, other, enter ? "OnTriggerEnter" : "OnTriggerExit");
+        return true;
+    }
+
+    static bool Touches(Collider a, Collider b) => a && b && a.enabled && b.enabled && (a.isTrigger || b.isTrigger)
+        && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy;
+
+    static void Tell(Collider a, Collider b, string message)
+    {
+        a.gameObject.SendMessage(message, b);
+        b.gameObject.SendMessage(message, a);
     }
 
     /// <summary>Destroys the scene (not what DontDestroyOnLoad keeps), builds the new one, then wakes it.</summary>

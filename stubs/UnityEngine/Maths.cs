@@ -70,6 +70,7 @@ public struct Vector4
     }
 
     public static Vector4 operator *(Vector4 a, float d) => new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
+    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w);
 }
 
 /// <summary>A rotation; Euler angles in Unity's order (Z, then X, then Y).</summary>
@@ -161,6 +162,7 @@ public struct Color
     public static Color red => new Color(1, 0, 0);
     public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
     public static Color green => new Color(0, 1, 0);
+    public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 }
 
 /// <summary>Float helpers.</summary>
