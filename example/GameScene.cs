@@ -344,17 +344,14 @@ public static class GameScene
 
         // Zones and effects.
         var zones = Obj("Zones");
-        var water = Obj("Water", zones, new Vector3(0, -5, 300));
-        water.AddComponent<BoxCollider>().isTrigger = true;
-        water.AddComponent<LoseTrigger>().loseType = LoseType.drowned;
-        water.AddComponent<WaterBasic>();
+        var water = Zone<LoseTrigger>("Water", zones, new Vector3(0, -5, 300));
+        water.loseType = LoseType.drowned;
+        water.gameObject.AddComponent<WaterBasic>();
         var waterMaterial = new Material();
         waterMaterial.SetVector("WaveSpeed", new Vector4(19, 9, -16, -7));
         waterMaterial.SetFloat("_WaveScale", 0.063f);
-        water.AddComponent<MeshRenderer>().sharedMaterial = waterMaterial;
-        var cliff = Obj("Cliff", zones, new Vector3(-300, 0, 0));
-        cliff.AddComponent<BoxCollider>().isTrigger = true;
-        cliff.AddComponent<GameOver>().loseType = LoseType.crush;
+        water.gameObject.AddComponent<MeshRenderer>().sharedMaterial = waterMaterial;
+        Zone<GameOver>("Cliff", zones, new Vector3(-300, 0, 0)).loseType = LoseType.crush;
         Zone<DirtTrigger>("DirtZone", zones, new Vector3(50, 0, 50));
         Zone<SnowTrigger>("SnowZone", zones, new Vector3(50, 0, -50));
         var gate = Zone<AnimationTrigger>("Gate", zones, new Vector3(-20, 0, 0));
