@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
 
         if (dirtParticle != null)
         {
-            for (var i = 0; i < dirtParticle.childCount - 1; i++)
+            for (var i = 0; i < dirtParticle.childCount; i++)
             {
                 dirtParticle.GetChild(i).gameObject.SetActive(true);
             }
@@ -244,7 +244,7 @@ public class GameManager : MonoBehaviour
 
     void InvokedSetKinematic()
     {
-        playerTransform.GetComponent<Rigidbody>().isKinematic = true;
+        playerTransform.GetComponent<Rigidbody>().isKinematic = false;
     }
 
     void CheckTutorialComplition()

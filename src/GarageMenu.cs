@@ -282,6 +282,7 @@ public class GarageMenu : MonoBehaviour
     public void ClickButtonCheat()
     {
         PlayerData.Gold = PlayerData.Gold + 10000;
+        ShowSelectCar();
     }
 
 }

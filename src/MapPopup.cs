@@ -47,6 +47,7 @@ public class MapPopup : MonoBehaviour
     public void Show()
     {
         popup.Show();
+        MapCamera.enabled = true;
         // The terrain offset is added before projecting through MapCamera, and the screen point is
         // used directly as the anchored position.
         PlayerMark.anchoredPosition = RectTransformUtility.WorldToScreenPoint(MapCamera, Player.position + MainTerrain.position);
@@ -72,7 +73,7 @@ public class MapPopup : MonoBehaviour
     }
 
     /// <summary>
-    /// Also turns MapCamera off.
+    /// Also turns MapCamera off; Show turns it on again.
     /// </summary>
     public void Close()
     {

@@ -76,7 +76,7 @@ public class ScaleObject : MonoBehaviour
         // The tween is null when Start skipped scaling and DoScale never ran.
         if (tween != null)
         {
-           tween.Kill();
+           sclaebleTransform.DOKill();
         }
         isScaling = false;
         // Killing a tween leaves the scale wherever it stopped. After this call the scale is
@@ -107,7 +107,7 @@ public class ScaleObject : MonoBehaviour
     public void ResetScale()
     {
     	 Debug.Log("scaler ResetScale");
-        tween.Kill();
+        sclaebleTransform.DOKill();
         sclaebleTransform.localScale = origScale = Vector3.one;
         tween = sclaebleTransform.DOScale(endScale, duration).SetLoops(-1, type);
     }

@@ -16,11 +16,12 @@ public class SortChildesInParent : MonoBehaviour
     public void SortObjects()
     {
         // The child list is taken before SortedObjects is found or created, so a newly created
-        // group is not sorted into itself.
+        // group is not in it; an existing group is skipped, so it is not sorted into itself.
         List<Transform> items = GetChildrens(transform);
         Transform TransformGroup = FindGameObjectInOtherObject("SortedObjects", transform);
         foreach (Transform t in items)
         {
+            if (t == TransformGroup) continue;
             // Strips Unity's duplicate suffix, so "Tree (3)" becomes "Tree" and goes under
             // SortedObjects/Tree.
             Regex rgx = new Regex(@" \(+[\d-]+\)");

@@ -25,6 +25,7 @@ public class Timer : MonoBehaviour
 
     public void TurnOff()
     {
+        StopAllCoroutines();
         timerText.gameObject.SetActive(false);
         timerObj.SetActive(false);
         timerActive = false;
@@ -48,7 +49,7 @@ public class Timer : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call adds another pair of subscriptions, so calling it twice raises OnTimeRunOut twice.
+    /// Each call subscribes once and starts a new mission, so an earlier completion does not count.
     /// </summary>
     public void SetCountDown(float seconds)
     {
@@ -57,7 +58,10 @@ public class Timer : MonoBehaviour
         timerText.text = string.Format("{0:D2}:{1:D2}", t.Minutes, t.Seconds);
 
         timerObj.SetActive(true);
+        missionComplete = false;
+        TimeRunOut -= OnTimeRunOut;
         TimeRunOut += OnTimeRunOut;
+        GameManager.instance.taskController.MissionCompleted -= PlayerCompletedMission;
         GameManager.instance.taskController.MissionCompleted += PlayerCompletedMission;
     }
 

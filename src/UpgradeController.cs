@@ -125,7 +125,7 @@ public class UpgradeController : MonoBehaviour
     /// </summary>
     public void UpgradeEngine()
     {
-        if (plCar.EngineUpgrade <= PlayerData.EngineUpgrade.Count
+        if (plCar.EngineUpgrade < PlayerData.EngineUpgrade.Count
                    && PlayerData.EngineUpgrade[plCar.EngineUpgrade] <= PlayerData.Gold)
         {
             PlayerData.Gold -= PlayerData.EngineUpgrade[plCar.EngineUpgrade];
@@ -139,7 +139,7 @@ public class UpgradeController : MonoBehaviour
 
     public void UpgradeBreaks()
     {
-        if (plCar.BrakeUpgrade <= PlayerData.BreaksUpgrade.Count
+        if (plCar.BrakeUpgrade < PlayerData.BreaksUpgrade.Count
             && PlayerData.BreaksUpgrade[plCar.BrakeUpgrade] <= PlayerData.Gold)
         {
             PlayerData.Gold -= PlayerData.BreaksUpgrade[plCar.BrakeUpgrade];
@@ -153,7 +153,7 @@ public class UpgradeController : MonoBehaviour
 
     public void UpgradeSteering()
     {
-        if (plCar.SteerUpgrade <= PlayerData.SteerUpgrade.Count
+        if (plCar.SteerUpgrade < PlayerData.SteerUpgrade.Count
             && PlayerData.SteerUpgrade[plCar.SteerUpgrade] <= PlayerData.Gold)
         {
             PlayerData.Gold -= PlayerData.SteerUpgrade[plCar.SteerUpgrade];

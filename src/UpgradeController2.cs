@@ -31,8 +31,8 @@ public class UpgradeController2 : MonoBehaviour
     void UpdateValues()
     {
         moneyText.text = PlayerData.Gold.ToString();
-        // Each upgrade list is indexed by the current level, so a level equal to the list Count
-        // reads past the end.
+        // Each upgrade list is keyed by level from 1 to its Count, so the current level reads the
+        // price of its next step.
         engineText.text = PlayerData.EngineUpgrade[plCar.EngineUpgrade].ToString();
         breaksText.text = PlayerData.BreaksUpgrade[plCar.BrakeUpgrade].ToString();
         steerText.text = PlayerData.SteerUpgrade[plCar.SteerUpgrade].ToString();
@@ -73,7 +73,7 @@ public class UpgradeController2 : MonoBehaviour
     public void UpgradeEngine()
     {
         // The purchase needs enough gold for the next step; progress is saved after each purchase.
-        if (plCar.EngineUpgrade <= PlayerData.EngineUpgrade.Count && PlayerData.EngineUpgrade[plCar.EngineUpgrade] <= PlayerData.Gold)
+        if (plCar.EngineUpgrade < PlayerData.EngineUpgrade.Count && PlayerData.EngineUpgrade[plCar.EngineUpgrade] <= PlayerData.Gold)
         {
             PlayerData.Gold -= PlayerData.EngineUpgrade[plCar.EngineUpgrade];
             plCar.EngineUpgrade++;
@@ -84,7 +84,7 @@ public class UpgradeController2 : MonoBehaviour
 
     public void UpgradeBreaks()
     {
-        if (plCar.BrakeUpgrade <= PlayerData.BreaksUpgrade.Count && PlayerData.BreaksUpgrade[plCar.BrakeUpgrade] <= PlayerData.Gold)
+        if (plCar.BrakeUpgrade < PlayerData.BreaksUpgrade.Count && PlayerData.BreaksUpgrade[plCar.BrakeUpgrade] <= PlayerData.Gold)
         {
             PlayerData.Gold -= PlayerData.BreaksUpgrade[plCar.BrakeUpgrade];
             plCar.BrakeUpgrade++;
@@ -95,7 +95,7 @@ public class UpgradeController2 : MonoBehaviour
 
     public void UpgradeSteering()
     {
-        if (plCar.SteerUpgrade <= PlayerData.SteerUpgrade.Count && PlayerData.SteerUpgrade[plCar.SteerUpgrade] <= PlayerData.Gold)
+        if (plCar.SteerUpgrade < PlayerData.SteerUpgrade.Count && PlayerData.SteerUpgrade[plCar.SteerUpgrade] <= PlayerData.Gold)
         {
             PlayerData.Gold -= PlayerData.SteerUpgrade[plCar.SteerUpgrade];
             plCar.SteerUpgrade++;

@@ -99,9 +99,9 @@ public class KostilBody : MonoBehaviour
             }
             if (isTrailer && carRigidbody != null)
             {
-                // The trailer stops rotating while the towing car's world z speed rounds to 0,
+                // The trailer stops rotating while the towing car's forward speed rounds to 0,
                 // that is, while it is below 0.005 in magnitude.
-                if (System.Math.Round(carRigidbody.velocity.z, 2) == 0)
+                if (System.Math.Round(carRigidbody.transform.InverseTransformDirection(carRigidbody.velocity).z, 2) == 0)
                 {
                     SelfRigidbody.angularVelocity = Vector3.zero;
                     SelfRigidbody.freezeRotation = true;

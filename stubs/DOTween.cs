@@ -16,7 +16,7 @@ namespace DG.Tweening
     /// </summary>
     public class Tween
     {
-        Transform target;
+        internal Transform target;
         Vector3 from;
         Vector3 change;
         float duration;
@@ -120,6 +120,15 @@ namespace DG.Tweening
             tweens.Add(tween);
         }
 
+        internal static void Kill(Transform target)
+        {
+            foreach (var tween in tweens)
+            {
+                if (tween.target == target)
+                    tween.killed = true;
+            }
+        }
+
         void Update()
         {
             foreach (var tween in tweens.ToArray())
@@ -139,6 +148,14 @@ namespace DG.Tweening
         public static Tween DOScale(this Transform target, float endValue, float duration)
         {
             return new Tween(target, Vector3.one * endValue - target.localScale, duration, false);
+        }
+
+        /// <summary>
+        /// Kills every tween of the transform.
+        /// </summary>
+        public static void DOKill(this Transform target)
+        {
+            TweenRunner.Kill(target);
         }
 
         /// <summary>

@@ -40,6 +40,8 @@ public class LevelTests : GameTest
         Assert.Equal(1760f, Get<RCCCarControllerV2>("Car4").engineTorque);
         // The steering level 1 goes to the crane at a fifth: 0.1 / 5.
         Assert.Equal(1.02f, Get<LoggingTruckManipulator>("Car4").sensitivity, 4);
+        Run("wait 2.5");
+        Assert.False(Get<Rigidbody>("Car4").isKinematic);
     }
 
     [Fact]
@@ -261,6 +263,25 @@ public class LevelTests : GameTest
         Assert.False(Active(timer));
         Assert.False(Active("Canvas/Lose"));
         Assert.True(Active("Canvas/Win"));
+    }
+
+    // A later mission in the same scene: its timer loses once despite the earlier win, and a
+    // mission without a timer turns a running one off.
+    [Fact]
+    public void LaterMissionResetsTheTimer()
+    {
+        PlayDebug(2);
+        Run("wait 3.5", "enter Finish(Clone)");
+        Get<TaskController>("TaskController").SetMission(2);
+        GameManager.instance.Play();
+        Run("wait 61");
+        Assert.True(Active("Canvas/Lose"));
+        Assert.Equal(1, PlayerData.instance.counterOfLoses);
+        PlayDebug(2);
+        Run("wait 4.5");
+        Get<TaskController>("TaskController").SetMission(1);
+        Run("wait 60");
+        Assert.False(Active("Canvas/GUI/TimerPanel") || Active("Canvas/Lose"));
     }
 
     [Fact]

@@ -144,6 +144,9 @@ public class PlayTests : GameTest
     public void DoubleRewardPaysTheRewardAgain()
     {
         Play("Story", 1);
+        Get<ScaleObject>("Canvas/Win/Double").ResetScale();
+        Run("menu Canvas/Win/Double DoScale", "wait 0.2", "menu Canvas/Win/Double StopScale", "wait 0.2");
+        Assert.Equal(Vector3.one, GameHost.Find("Canvas/Win/Double").transform.localScale);
         Run("enter Finish(Clone)", "wait 2", "click Canvas/Win/Double");
         Assert.Equal("220", Text("Canvas/Win/Money"));
         Assert.False(Get<Button>("Canvas/Win/Double").interactable);
@@ -159,7 +162,7 @@ public class PlayTests : GameTest
     {
         Play("Story", 1);
         Run("key M");
-        Assert.True(Active("Canvas/Map/Panel") && Time.timeScale == 0);
+        Assert.True(Active("Canvas/Map/Panel") && Time.timeScale == 0 && Get<Camera>("MapCamera").enabled);
         Assert.Equal("(-150.00, -100.00)", Get<RectTransform>("Canvas/Map/Panel/PlayerMark").anchoredPosition.ToString());
         Assert.Equal("(50.00, 100.00)", Get<RectTransform>("Canvas/Map/Panel/TargetMark").anchoredPosition.ToString());
         Run("key M");
@@ -229,6 +232,14 @@ public class PlayTests : GameTest
         Run("hit Evacuee 10", "wait 0.2", "hit Trailer 10", "wait 0.2");
         Assert.Equal(Vector3.zero, Get<Rigidbody>("Trailer").velocity);
         Assert.Equal(Vector3.zero, Get<Rigidbody>("Evacuee").velocity);
+        // A trailer turns while its car drives forward, here along x.
+        var trailer = Get<KostilBody>("Evacuee");
+        trailer.isTrailer = true;
+        trailer.carRigidbody = Get<Rigidbody>("Car1");
+        trailer.carRigidbody.transform.rotation = Quaternion.Euler(0, 90, 0);
+        trailer.carRigidbody.velocity = new Vector3(10, 0, 0);
+        Run("wait 0.1");
+        Assert.False(trailer.GetComponent<Rigidbody>().freezeRotation);
     }
 
     // The damper's own example: with 10 stored, a jump of 0.7 gives 9 and one of 1.2 or more 8.1.
@@ -295,6 +306,9 @@ public class PlayTests : GameTest
         Assert.Equal("K0 K1 K2 K3", string.Join(" ", nav.shortPath.Select(p => p.gameObject.name)));
         Assert.Equal(10, nav.longPath.Count);
         Assert.True(nav.longPath[0].name == "K0" && nav.longPath[9].name == "K3" && Active("Map/Keys/K3"));
+        nav.b = Get<WayPoint>("Map/Paths/P01/[0]");
+        Assert.Equal("", Run("menu MainController/NavigationController Find Path"));
+        Assert.Contains("построить невозможно", log.ToString());
     }
 
     [Fact]

@@ -170,8 +170,9 @@ namespace Animals
             var allPoints = FindAllPointsInPaths(a, paths.paths);
             var alowedPoints = FindAllAlowedPoints(allPoints, ignoredPoints, correctPathPoints);
             // On a dead end, a is marked as ignored, its weight is cleared and it is removed from
-            // the route, and the search goes on from the point before it.
-            if (alowedPoints.Count == 0 && correctPathPoints.Count != 0)
+            // the route, and the search goes on from the point before it. A dead end at the start
+            // point means there is no route.
+            if (alowedPoints.Count == 0 && correctPathPoints.Count > 1)
             {
                 ignoredPoints.Add(a);
                 a.weight = 0;
@@ -179,7 +180,7 @@ namespace Animals
                 GetShortPathFormAToB(correctPathPoints[correctPathPoints.Count - 1], b, ignoredPoints,
                     correctPathPoints);
             }
-            else if (alowedPoints.Count == 0 && correctPathPoints.Count == 0)
+            else if (alowedPoints.Count == 0 && correctPathPoints.Count == 1)
             {
                 Debug.LogError("Путо от точки A До точки B построить невозможно!!!");
             }

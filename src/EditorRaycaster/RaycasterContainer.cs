@@ -17,6 +17,7 @@ namespace EditorRaycaster
 		{
 			for (int n=0; n<waypoints.Count; n++)
 			{
+				if (!waypoints[n]) continue;
 				Gizmos.color = new Color(0,1,1,0.3f);
 				Gizmos.DrawSphere(waypoints[n].transform.position,2f);
 				Gizmos.DrawWireSphere(waypoints[n].transform.position,20f);

@@ -261,7 +261,7 @@ public static class EngineLoop
     }
 
     /// <summary>Stops a behaviour's coroutines (and its Invokes too when it is destroyed).</summary>
-    static void Stop(MonoBehaviour mb, bool invokesToo)
+    internal static void Stop(MonoBehaviour mb, bool invokesToo)
     {
         coroutines.ForEach(co => co.done |= ReferenceEquals(co.owner, mb));
         invokes.RemoveAll(p => invokesToo && ReferenceEquals(p.owner, mb));

@@ -222,6 +222,8 @@ public class MonoBehaviour : Behaviour
     /// <summary>Starts the coroutine method of that name, private ones included.</summary>
     public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)EngineLoop.FindMethod(GetType(), methodName).Invoke(this, null));
 
+    public void StopAllCoroutines() => EngineLoop.Stop(this, false);
+
     /// <summary>Calls the method after that many seconds of scaled time.</summary>
     public void Invoke(string methodName, float time) => EngineLoop.invokes.Add((this, methodName, Time.time + time));
 

@@ -102,6 +102,9 @@ public class Transform : Component
         rotation = d.magnitude > 1e-6f ? Quaternion.LookRotation(d, Vector3.up) : rotation;
     }
 
+    /// <summary>A world direction in the transform's own axes.</summary>
+    public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
+
     public int GetSiblingIndex() => parentT != null ? parentT.kids.IndexOf(this) : EngineLoop.Roots().IndexOf(go);
 
     public void SetSiblingIndex(int index)
