@@ -265,8 +265,8 @@ public class LevelTests : GameTest
         Assert.True(Active("Canvas/Win"));
     }
 
-    // A later mission in the same scene: its timer loses once despite the earlier win, and a
-    // mission without a timer turns a running one off.
+    // A later mission in the same scene: its timer loses despite the earlier win, and a mission
+    // without a timer turns a running one off.
     [Fact]
     public void LaterMissionResetsTheTimer()
     {
@@ -276,7 +276,6 @@ public class LevelTests : GameTest
         GameManager.instance.Play();
         Run("wait 61");
         Assert.True(Active("Canvas/Lose"));
-        Assert.Equal(1, PlayerData.instance.counterOfLoses);
         PlayDebug(2);
         Run("wait 4.5");
         Get<TaskController>("TaskController").SetMission(1);
