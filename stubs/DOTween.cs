@@ -125,7 +125,7 @@ namespace DG.Tweening
             foreach (var tween in tweens)
             {
                 if (tween.target == target)
-                    tween.killed = true;
+                    tween.Kill();
             }
         }
 
