@@ -331,7 +331,7 @@ public static class GameScene
         Obj("TrailerZoom", towMission).AddComponent<TrailerZoomCamera>();
 
         var trailer = Obj("Trailer", null, new Vector3(-150, 0, 0));
-        trailer.AddComponent<kostilBody>().SelfRigidbody = trailer.AddComponent<Rigidbody>();
+        trailer.AddComponent<SimpleKostilBody>().SelfRigidbody = trailer.AddComponent<Rigidbody>();
         var bots = Obj("Bots").AddComponent<BotController>();
         bots.bots = new[] { Obj("Bot1", bots.gameObject, false) };
         gm.botController = bots;

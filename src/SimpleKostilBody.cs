@@ -5,7 +5,7 @@ using System.Collections;
 /// This is the same velocity damper without the yaw, bot or trailer handling. SelfRigidbody is
 /// never fetched here, so it must be assigned in the inspector.
 /// </summary>
-public class kostilBody : MonoBehaviour
+public class SimpleKostilBody : MonoBehaviour
 {
     public Rigidbody SelfRigidbody;
     public Vector3 curentVelosVector3 = new Vector3();
