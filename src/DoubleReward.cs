@@ -13,7 +13,6 @@ public class DoubleReward : MonoBehaviour
 
     private int reward;
     private int reward2;
-    private int flag;
 
     public ScaleObject scaleObject;
 

@@ -51,7 +51,7 @@ public class GameManager : MonoBehaviour
     [Tooltip("Shared between all cars car GUI")]
     public GameObject commonCarGUI;
 
-    public UnityEngine.UI.Button loggingTruckSwitchButton;
+    public Button loggingTruckSwitchButton;
 
     public GameObject lowOnButton, lowOffButton;
     bool lowGear;

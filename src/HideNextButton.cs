@@ -8,9 +8,6 @@ public class HideNextButton : MonoBehaviour
 {
     public Button nextButton;
 	
-	public HideNextButton() {
-	}
-
     public void OnEnable()
     {
     }

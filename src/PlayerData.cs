@@ -398,7 +398,6 @@ public class PlayerData : MonoBehaviour
     public PlayerCar GetCurrentCar()
     {
         // Returns the first car marked current, or null when none is marked.
-        var cm = true;
-        return playerCars.FirstOrDefault(car => car.current == cm);
+        return playerCars.FirstOrDefault(car => car.current);
     }
 }

@@ -39,7 +39,7 @@ public class TaskGiver : MonoBehaviour
         StartCoroutine(SetBlockOff());
     }
     
-    System.Collections.IEnumerator SetBlockOff()
+    IEnumerator SetBlockOff()
     {
         
         yield return new WaitForSeconds(300f);

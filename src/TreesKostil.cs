@@ -28,7 +28,7 @@ public class TreesKostil : MonoBehaviour
             GameObject veraray = new GameObject();
             veraray.name = "Tree " + z++;
             veraray.transform.position = new Vector3(m.transform.position.x, m.transform.position.y, m.transform.position.z);
-            GameObject za = GameObject.Instantiate(log, veraray.transform.position, Quaternion.Euler(-90, 0, 0)) as GameObject;
+            GameObject za = GameObject.Instantiate(log, veraray.transform.position, Quaternion.Euler(-90, 0, 0));
             veraray.transform.SetParent(treesContainer);
             // Reparenting while iterating is fine because the array was captured before the loop.
             m.transform.SetParent(veraray.transform);
