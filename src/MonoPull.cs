@@ -10,28 +10,28 @@ public class MonoPull : MonoBehaviour
 {
     public static MonoPull Instance;
 
-    Dictionary<string, List<PullNode>> hash;
-    Dictionary<string, GameObject> aux;
+    Dictionary<string, List<PullNode>> pools;
+    Dictionary<string, GameObject> templates;
 
     public void Init()
     {
         Instance = this;
 
-        hash = new Dictionary<string, List<PullNode>>();
-        aux = new Dictionary<string, GameObject>();
+        pools = new Dictionary<string, List<PullNode>>();
+        templates = new Dictionary<string, GameObject>();
 
         for (int i = 0; i < transform.childCount; i++)
         {
             var cur = transform.GetChild(i);
 
             // Two children with the same name make Dictionary.Add throw.
-            hash.Add(cur.name, new List<PullNode>());
-            aux.Add(cur.name, cur.GetChild(0).gameObject);
+            pools.Add(cur.name, new List<PullNode>());
+            templates.Add(cur.name, cur.GetChild(0).gameObject);
 
             for (int j = 1; j < cur.childCount; j++)
             {
                 // Prefilled items start as free, whatever their active state in the scene.
-                hash[cur.name].Add(new PullNode { obj = cur.GetChild(j).gameObject });
+                pools[cur.name].Add(new PullNode { obj = cur.GetChild(j).gameObject });
             }
         }
     }
@@ -40,7 +40,7 @@ public class MonoPull : MonoBehaviour
     {
         // An unknown key throws. When every item is in use, the template is cloned under the same
         // parent.
-        var temp = hash[key].Find(x => !x.active);
+        var temp = pools[key].Find(x => !x.active);
 
         if (temp == null)
         {
@@ -58,7 +58,7 @@ public class MonoPull : MonoBehaviour
     /// </summary>
     public void Return(GameObject obj, string key)
     {
-        var node = hash[key].Find(x => x.obj == obj);
+        var node = pools[key].Find(x => x.obj == obj);
 
         node.active = false;
         node.obj.SetActive(false);
@@ -67,19 +67,19 @@ public class MonoPull : MonoBehaviour
     public void Return(GameObject obj)
     {
         // If obj is in no pool, First throws.
-        var key = hash.First(x => x.Value.Find(y => y.obj == obj) != null).Key;
+        var key = pools.First(x => x.Value.Find(y => y.obj == obj) != null).Key;
 
         Return(obj, key);
     }
 
     PullNode Extend(string key)
     {
-        var instance = Instantiate(aux[key]);
-        instance.transform.SetParent(aux[key].transform.parent);
+        var instance = Instantiate(templates[key]);
+        instance.transform.SetParent(templates[key].transform.parent);
 
         var node = new PullNode { obj = instance };
 
-        hash[key].Add(node);
+        pools[key].Add(node);
 
         return node;
     }

@@ -46,9 +46,9 @@ public class SortChildesInParent : MonoBehaviour
             if (t.name == objectName)
                 return t;
         }
-        Transform ttt = new GameObject(objectName).transform;
-        ttt.transform.SetParent(parent);
-        return ttt;
+        Transform newObject = new GameObject(objectName).transform;
+        newObject.transform.SetParent(parent);
+        return newObject;
     }
 
     /// <summary>
@@ -158,11 +158,11 @@ public class SortChildesInParent : MonoBehaviour
         }
 
         // The Path list follows the final sibling order and skips children without a WayPoint.
-        var ttt = ConvertListOfTransformsToListOfWayPoints(GetChildrens(transform));
+        var wayPoints = ConvertListOfTransformsToListOfWayPoints(GetChildrens(transform));
 
         if (transform.GetComponent<Path>())
         {
-            transform.GetComponent<Path>().waypoints = ttt;
+            transform.GetComponent<Path>().waypoints = wayPoints;
         }
     }
 

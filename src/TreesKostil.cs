@@ -13,9 +13,9 @@ public class TreesKostil : MonoBehaviour
     {
         // Wraps each transform in a new "Tree N" parent under treesContainer, places a log rotated
         // -90 degrees on X at its position, and disables all child colliders.
-        Transform[] tree1 = gameObject.GetComponentsInChildren<Transform>();
+        Transform[] trees = gameObject.GetComponentsInChildren<Transform>();
         int z = 0;
-        foreach (Transform m in tree1)
+        foreach (Transform m in trees)
         {
             Collider[] hboxes = m.GetComponentsInChildren<Collider>();
             if (hboxes.Length > 0)
@@ -25,14 +25,14 @@ public class TreesKostil : MonoBehaviour
                     h.enabled = false;
                 }
             }
-            GameObject veraray = new GameObject();
-            veraray.name = "Tree " + z++;
-            veraray.transform.position = new Vector3(m.transform.position.x, m.transform.position.y, m.transform.position.z);
-            GameObject za = GameObject.Instantiate(log, veraray.transform.position, Quaternion.Euler(-90, 0, 0));
-            veraray.transform.SetParent(treesContainer);
+            GameObject treeParent = new GameObject();
+            treeParent.name = "Tree " + z++;
+            treeParent.transform.position = new Vector3(m.transform.position.x, m.transform.position.y, m.transform.position.z);
+            GameObject treeLog = GameObject.Instantiate(log, treeParent.transform.position, Quaternion.Euler(-90, 0, 0));
+            treeParent.transform.SetParent(treesContainer);
             // Reparenting while iterating is fine because the array was captured before the loop.
-            m.transform.SetParent(veraray.transform);
-            za.transform.SetParent(veraray.transform);
+            m.transform.SetParent(treeParent.transform);
+            treeLog.transform.SetParent(treeParent.transform);
         }
     }
 }
