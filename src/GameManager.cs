@@ -447,7 +447,7 @@ public class GameManager : MonoBehaviour
     public void NextLevel()
     {
         loading.SetActive(true);
-        if (PlayerData.missionLevel >= 40)
+        if (PlayerData.missionLevel >= PlayerData.allLevelCount)
         {
             Menu();
         }

@@ -16,7 +16,7 @@ public class WinScreen : MonoBehaviour {
     public void Show(int reward) {
         GameManager.instance.Pause();
         gameObject.SetActive(true);
-        next.gameObject.SetActive(PlayerData.missionLevel != 40);
+        next.gameObject.SetActive(PlayerData.missionLevel != PlayerData.allLevelCount);
         AudioManager.instance.PlaySound("win");
         this.reward = reward;
         anim.Play("WinScreen");       
