@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The game scene's jobs 10 to 15: level start, route, win, lose, timers and delicate cargo.
+/// The game scene's level start, route, win, lose, timers and delicate cargo.
 /// </summary>
 public class LevelTests : GameTest
 {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The menu-scene jobs: first start, level select, story level, garage, buying, upgrades, save and
+/// The menu scene: first start, level select, story level, garage, buying, upgrades, save and
 /// load, links, and the development build's cheat and debug buttons.
 /// </summary>
 public class MenuTests : GameTest

@@ -8,7 +8,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Game scene jobs 16 to 21 and the public calls that nothing in the game calls.
+/// The game scene's controls, towing, double reward, map, zones, effects and editor tools, and the
+/// public calls that nothing in the game calls.
 /// </summary>
 public class PlayTests : GameTest
 {
